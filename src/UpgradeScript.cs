@@ -76,8 +76,8 @@ public class UpgradeScript : MonoBehaviour
             ValueText.text = valueType + Value[level];
 
             CostText.text = "" + (int)(Cost[level] - 0.13f * Cost[level] * MenuScript.Multipliers[5]);
-            // Here the button locks at level 10.
-            if (level == 10)
+            // The button locks at MaxLevel, as in Start.
+            if (level == MaxLevel)
             {
                 ButtonText.text = "Max";
                 UpButton.interactable = false;

@@ -215,6 +215,7 @@ namespace UnityEngine
 			repeats.Clear ();
 			routines.Clear ();
 			touching.Clear ();
+			now = 0;
 			Application.loadedLevelName = sceneName;
 		}
 
