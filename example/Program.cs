@@ -18,21 +18,12 @@ public static class Program
 		MenuScene menu = Scenes.BuildMenu ();
 		Frames (10);
 		Show ("Menu opened");
-		Engine.Click (menu.Thieves [0].UpgradeButton);
-		Frames (1);
-		Show ("Bought the first thief");
-		Engine.Click (menu.Thieves [0].UpgradeButton);
-		Frames (1);
-		Show ("Trained it");
-		Engine.Click (menu.Thieves [0].UpgradeButton);
-		Frames (1);
-		Show ("Tried to train it with too little gold");
-		Engine.Click (menu.Upgrades [0].UpButton);
-		Frames (1);
-		Show ("Bought an upgrade");
-		Engine.Click (menu.Settings.MusicButton);
-		Frames (1);
-		Show ("Switched the music off (muted: " + menu.Music.mute + ")");
+		Click (menu.Thieves [0].UpgradeButton, "Bought the first thief");
+		Click (menu.Thieves [0].UpgradeButton, "Trained it");
+		Click (menu.Thieves [0].UpgradeButton, "Tried to train it with too little gold");
+		Click (menu.Upgrades [0].UpButton, "Bought an upgrade");
+		Click (menu.Settings.MusicButton, "Switched the music off");
+		Console.WriteLine ("  music muted: " + menu.Music.mute);
 		for (int tap = 0; menu.Tutorial.tutorialon && tap < 5; tap++) {
 			Frames (35);
 			Input.Press (new Vector3 ());
@@ -62,6 +53,13 @@ public static class Program
 	static void Frames (int count)
 	{
 		Engine.Steps (count, 0.1f);
+	}
+
+	static void Click (Button button, string step)
+	{
+		Engine.Click (button);
+		Frames (1);
+		Show (step);
 	}
 
 	// A click on the level at world x, z: the camera looks down, one screen unit a world unit.

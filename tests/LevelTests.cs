@@ -59,6 +59,9 @@ public class LevelTests
 	{
 		LevelScene level = Saved.Level ();
 		Image bar = level.Door.ChargingBar.GetComponent<Image> ();
+		// While the door is shut the next room is out of reach.
+		ClickAt (level, 15.5f, 0.5f, 10);
+		Assert.Equal (new Vector3 (-5.5f, 0, 0.5f), level.Player.position);
 		ClickAt (level, 8.5f, 0.5f, 30);
 		Assert.InRange (bar.fillAmount, 0.5f, 0.99f);
 
