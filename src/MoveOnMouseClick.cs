@@ -23,6 +23,9 @@ public class MoveOnMouseClick : MonoBehaviour
 				destinationPosition = new Vector3 (hit.point.x, transform.position.y, hit.point.z);
 			}
 		}
+		if (transform.position == destinationPosition) {
+			return;
+		}
 		List<Vector3> path = Pathfinder.FindPath (transform.position, destinationPosition);
 		if (path == null) {
 			return;
