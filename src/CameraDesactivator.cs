@@ -60,7 +60,7 @@ public class CameraDesactivator : MonoBehaviour
 
 	private void OnTriggerEnter (Collider playerr)
 	{
-		if (!unlocked) {
+		if (!unlocked && playerr.CompareTag ("Player")) {
 			unlocking = true;
 			gameObject.GetComponent<AudioSource> ().Play ();
 		}
@@ -69,9 +69,11 @@ public class CameraDesactivator : MonoBehaviour
 	private void OnTriggerExit (Collider playerr)
 	{
 		// Leaving pauses progress without resetting it, so re-entering resumes.
-		if (!unlocked) {
-			unlocking = false;
+		if (playerr.CompareTag ("Player")) {
+			if (!unlocked) {
+				unlocking = false;
+			}
+			gameObject.GetComponent<AudioSource> ().Stop ();
 		}
-		gameObject.GetComponent<AudioSource> ().Stop ();
 	}
 }

@@ -120,12 +120,14 @@ public class ThiefScript : MonoBehaviour
             CostText.text = "" + (int)(UpgradeCost * (totalUpgrades / UpgradeModifier) - (int)(0.15f * MenuScript.Multipliers[3] * (UpgradeCost * (totalUpgrades / UpgradeModifier))));
         }
 
-        // iscollecting is static and shared by all thieves. This thief restarts its own robbery
-        // and clears the flag.
+        // iscollecting is static and shared by all thieves. The first done thief to see it
+        // restarts every thief whose gold was collected, then clears the flag.
         if (iscollecting && done)
         {
             Debug.Log("substract");
-            SubtractLife();
+            foreach (ThiefScript thief in FindObjectsOfType<ThiefScript>())
+                if (thief.done && thief.added)
+                    thief.SubtractLife();
             iscollecting = false;
         }
         // added keeps a finished robbery's gold from being queued more than once. SubtractLife
@@ -214,8 +216,10 @@ public class ThiefScript : MonoBehaviour
                 MenuScript.SaveData();
                 // The first purchase starts the first robbery right away.
                 SubtractLife();
-                // The next thief is found by name. With thiefIndex 0 this looks up "Ladron (2)".
-                transform.parent.FindChild("Ladron ("+(thiefIndex+2)+")").gameObject.SetActive(true);
+                // The next thief is found by name. With thiefIndex 0 this looks up "Ladron (2)";
+                // the last thief has none.
+                if (transform.parent.FindChild("Ladron ("+(thiefIndex+2)+")") != null)
+                    transform.parent.FindChild("Ladron ("+(thiefIndex+2)+")").gameObject.SetActive(true);
                 
 
             }

@@ -52,22 +52,26 @@ public class MenuTests
 	[Fact]
 	public void AFinishedRobberyWaitsUntilCollectedThenStartsAgain ()
 	{
-		MenuScene menu = Saved.Menu (("ThiefUpgrades0", 2), ("DoneThiefs0", 0), ("ThiefDoneTime0", Saved.Now - 5), ("coins", 7));
+		// Two thieves done: one collect pays both and starts both again.
+		MenuScene menu = Saved.Menu (("ThiefUpgrades0", 2), ("DoneThiefs0", 0), ("ThiefDoneTime0", Saved.Now - 5), ("coins", 7),
+			                     ("ThiefUpgrades1", 1), ("DoneThiefs1", 0), ("ThiefDoneTime1", Saved.Now - 5));
 		ThiefScript thief = menu.Thieves [0];
 		Assert.True (thief.done);
 		Assert.Equal ("Done", thief.Seconds.text);
-		Assert.Equal (20, GoldCollector.coinsToCollect);
+		Assert.Equal (80, GoldCollector.coinsToCollect);
 		Engine.Steps (20, 0.1f);
-		Assert.Equal (20, GoldCollector.coinsToCollect);
+		Assert.Equal (80, GoldCollector.coinsToCollect);
 
 		Engine.Click (menu.CollectButton);
 		Engine.Step (0.1f);
 
-		Assert.Equal (27, menu.Manager.coins);
-		Assert.Equal (20, PlayerPrefs.GetInt ("totalEverCoins", 0));
+		Assert.Equal (87, menu.Manager.coins);
+		Assert.Equal (80, PlayerPrefs.GetInt ("totalEverCoins", 0));
 		Assert.Equal (0, GoldCollector.coinsToCollect);
 		Assert.False (thief.done);
 		Assert.InRange (thief.nextLife - Saved.Now, 59, 60);
+		Assert.False (menu.Thieves [1].done);
+		Assert.InRange (menu.Thieves [1].nextLife - Saved.Now, 299, 300);
 	}
 
 	[Fact]
