@@ -218,8 +218,9 @@ public class ThiefScript : MonoBehaviour
                 SubtractLife();
                 // The next thief is found by name. With thiefIndex 0 this looks up "Ladron (2)";
                 // the last thief has none.
-                if (transform.parent.FindChild("Ladron ("+(thiefIndex+2)+")") != null)
-                    transform.parent.FindChild("Ladron ("+(thiefIndex+2)+")").gameObject.SetActive(true);
+                Transform nextThief = transform.parent.FindChild("Ladron ("+(thiefIndex+2)+")");
+                if (nextThief != null)
+                    nextThief.gameObject.SetActive(true);
                 
 
             }
