@@ -58,18 +58,18 @@ public class CameraDesactivator : MonoBehaviour
 		}
 	}
 
-	private void OnTriggerEnter (Collider playerr)
+	private void OnTriggerEnter (Collider other)
 	{
-		if (!unlocked && playerr.CompareTag ("Player")) {
+		if (!unlocked && other.CompareTag ("Player")) {
 			unlocking = true;
 			gameObject.GetComponent<AudioSource> ().Play ();
 		}
 	}
 
-	private void OnTriggerExit (Collider playerr)
+	private void OnTriggerExit (Collider other)
 	{
 		// Leaving pauses progress without resetting it, so re-entering resumes.
-		if (playerr.CompareTag ("Player")) {
+		if (other.CompareTag ("Player")) {
 			if (!unlocked) {
 				unlocking = false;
 			}

@@ -106,10 +106,10 @@ public class DoorUnlocker : MonoBehaviour
 		}
 	}
 
-	private void OnTriggerEnter (Collider playerr)
+	private void OnTriggerEnter (Collider other)
 	{
 		// An unlocked door is crossed on entry. A locked one starts unlocking.
-		if (playerr.CompareTag ("Player")) {
+		if (other.CompareTag ("Player")) {
 			if (!unlocked) {
 				unlocking = true;
 				gameObject.GetComponent<AudioSource> ().Play ();
@@ -119,9 +119,9 @@ public class DoorUnlocker : MonoBehaviour
 		}
 	}
 
-	private void OnTriggerStay (Collider playerr)
+	private void OnTriggerStay (Collider other)
 	{
-		if (playerr.CompareTag ("Player")) {
+		if (other.CompareTag ("Player")) {
 			// Any non-player collider staying in the trigger clears isatdoor until the player's
 			// next stay call.
 			isatdoor = true;
@@ -146,9 +146,9 @@ public class DoorUnlocker : MonoBehaviour
 		}
 	}
 
-	private void OnTriggerExit (Collider playerr)
+	private void OnTriggerExit (Collider other)
 	{
-		if (playerr.CompareTag ("Player")) {
+		if (other.CompareTag ("Player")) {
 			if (!unlocked) {
 				unlocking = false;
 			}

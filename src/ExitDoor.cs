@@ -11,9 +11,9 @@ public class ExitDoor : MonoBehaviour
 	
 	}
 	
-	private void OnTriggerEnter (Collider Playerr)
+	private void OnTriggerEnter (Collider other)
 	{
-		if (Playerr.CompareTag ("Player")) {
+		if (other.CompareTag ("Player")) {
 			// Leaving with no gold shows the empty-exit screen instead of the success screen.
 			if (GMScript.gold == 0) {
 				EmptyExitGui.SetActive (true);
