@@ -40,7 +40,7 @@ public class TutorialGuy : MonoBehaviour
     {
         if(MenuScript.InGameTutorial == 0)
         { 
-            StartCoroutine(ChangeTextt());
+            StartCoroutine(ChangeText());
         }
     }
     void Update()
@@ -49,11 +49,11 @@ public class TutorialGuy : MonoBehaviour
         // only one coroutine until the countdown ends.
         if (Input.GetMouseButton(0) && !waitBeforeTap&&tutorialon)
         {
-            StartCoroutine(ChangeTextt());
+            StartCoroutine(ChangeText());
         }
     }
 
-    public IEnumerator ChangeTextt()
+    public IEnumerator ChangeText()
     {
         waitBeforeTap = true;
         tutorialon = true;
