@@ -62,9 +62,9 @@ public class ThiefScript : MonoBehaviour
         totalUpgrades = MenuScript.ThiefUpgrades[thiefIndex];
         // StealTime is an int, so the division is already whole-number. For example, 125 shows as
         // "02m 05s".
-        float minutes2 = Mathf.Floor(StealTime / 60);
-        float seconds2 = Mathf.Floor(StealTime % 60);
-        ThiefSecondsTime.text = "Time : "+ minutes2.ToString("00") + "m " + seconds2.ToString("00") + "s";
+        float minutes = Mathf.Floor(StealTime / 60);
+        float seconds = Mathf.Floor(StealTime % 60);
+        ThiefSecondsTime.text = "Time : "+ minutes.ToString("00") + "m " + seconds.ToString("00") + "s";
 
         if (totalUpgrades == 0)
         {
@@ -82,9 +82,7 @@ public class ThiefScript : MonoBehaviour
             GoldEarnText.text = "Gold/Robbery: " + finalReward;
             ThiefNameText.text = ThiefName + " (" + totalUpgrades + ")";
             progressbar.fillAmount = 0;
-            float minutes = Mathf.Floor(0 / 60);
-            float seconds = Mathf.Floor(0 % 60);
-            Seconds.text = " " + minutes.ToString("00") + ":" + seconds.ToString("00");
+            Seconds.text = " 00:00";
         }
         else
         {
